@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Removes itself 10 seconds after Start.
+/// </summary>
+public class ZhongliHudunAO : AbilityObject
+{
+    void Start()
+    {
+        Destroy(gameObject, 10f);
+    }
+
+    void Update()
+    {
+        
+    }
+}
