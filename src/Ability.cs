@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SOHRPG;
 
 /// <summary>
 /// Holds one ability's cooldown state and the default logic run when its hit lands on a collider.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using Timer;
 
 
 /// <summary>
@@ -9,6 +8,7 @@ using Timer;
 /// </summary>
 public class Character : MonoBehaviour
 {
+    public static class Camp { public const int Player = 0; public const int Enemy = 1; }
     public System.Action<Character> OnCharacterDeath;
 
     // 由CharacterData管理

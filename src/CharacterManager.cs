@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using Timer;
 
 /// <summary>
 /// Owns the party list and the single active character. Inactive members are disabled and parked

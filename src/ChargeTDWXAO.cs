@@ -1,8 +1,6 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
 using UnityEngine.Events;
-using Game.Buff;
 /// <summary>
 /// Boss charge phase. Two speakers are spawned, and if either survives 11.8 seconds the TDWXAO rock
 /// attack is launched.

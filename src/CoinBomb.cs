@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Pooled coin bomb. It is scattered toward a target, explodes after a randomized delay, and
 /// returns itself to the pool.

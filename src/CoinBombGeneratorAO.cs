@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Spawns coinNum coin bombs at the owner, all aimed at the nearest enemy. It does nothing but
 /// self-destruct if there is none.

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Forwards all damage taken by this object's Character to realCharacter.
 /// </summary>

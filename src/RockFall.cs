@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.Buff;
-using Script.Core;
 /// <summary>
 /// Pooled falling rock. A sprite drops from fallDistance above over warningTime, then deals area
 /// damage on landing.

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Drops rockNum rocks. The first lands exactly on the nearest enemy and the rest fall at random
 /// within distance of it.

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Drops rockNum rocks one after another, 0.55 seconds apart. The nearest enemy is re-targeted each
 /// time, so the rocks follow a moving target.

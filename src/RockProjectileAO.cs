@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Projectile that grows from zero scale while drifting backward, then flies straight at the
 /// target's position from Start.

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Fires nine rock projectiles one by one, 0.4 seconds apart, from a row above the nearest enemy.
 /// </summary>

@@ -4,9 +4,9 @@ using UnityEngine;
 public static class TimerExtensions
 {
 
-    public static void AttachTimer(this MonoBehaviour behaviour, float duration, Action onComplete, Action<float> onUpdate = null, bool isLooped = false, bool useRealTime = false)
+    public static void AttachTimer(this MonoBehaviour behaviour, float duration, Action onComplete, Action<float> updateHandler = null, bool loop = false, bool useRealTime = false)
     {
         // Passes the behaviour as the last argument, tying the timer to it.
-        Timer.Register(duration, onComplete, onUpdate, isLooped, useRealTime, behaviour);
+        Timer.Register(duration, onComplete, updateHandler, loop, useRealTime, behaviour);
     }
 }

@@ -44,7 +44,7 @@ public class UILevelSelect : MonoBehaviour
                 image[0].color = new Color32(128, 128, 128, 255);
                 image[1].color = new Color32(255, 255, 255, 255);
             }
-            else if (dataCrossScene.level == LevelDirector.Level.Debug)
+            else if (dataCrossScene.level == LevelDirector.Level.Xiangling)
             {
                 image[1].color = new Color32(128, 128, 128, 255);
                 image[0].color = new Color32(255, 255, 255, 255);

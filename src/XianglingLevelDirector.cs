@@ -77,7 +77,7 @@ public class XianglingLevelDirector : LevelDirector
             // The boss is moved far off-screen rather than destroyed.
             enemy.transform.position = new Vector3(-200,200,0);
             enemy.State = CharacterStatus.Stopped;
-            Singleton<GameManager>.Instance.GameOver(complete: true);
+            Singleton<GameManager>.Instance.GameOver(rst: true);
 
         }
         else

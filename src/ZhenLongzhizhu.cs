@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Contact damage: anything that enters the trigger is passed to the ability's hit callback.
 /// </summary>

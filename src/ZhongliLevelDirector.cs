@@ -72,7 +72,7 @@ public class ZhongliLevelDirector : LevelDirector
             //赢了
             enemy.State = CharacterStatus.Stopped;
 
-            Singleton<GameManager>.Instance.GameOver(complete: true);
+            Singleton<GameManager>.Instance.GameOver(rst: true);
         }
         else if(BossState == 2)
         {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Projectile that appears randomAppearDistance from the owner toward the target, winds up
 /// backward, then flies at the target.

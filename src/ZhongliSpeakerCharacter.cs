@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 /// <summary>
 /// Speaker visuals and health bar. It requires character to be assigned right after AddComponent,
 /// before Start runs.

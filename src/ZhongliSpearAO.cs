@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 public class ZhongliSpearAO : AbilityObject
 {
     // Start is called before the first frame update

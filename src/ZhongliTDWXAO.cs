@@ -1,7 +1,5 @@
 using UnityEngine;
-using Script.Core;
 using UnityEngine.Assertions;
-using Game.Buff;
 // 钟离 图大王巡按孤使岩案
 public class ZhongliTDWXAO : AbilityObject
 {

@@ -1,0 +1,6 @@
+namespace BHTree
+{
+    public abstract class ActionNode : Node
+    {
+    }
+}

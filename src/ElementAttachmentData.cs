@@ -1,0 +1,4 @@
+public class ElementAttachmentData
+{
+    public float amount;
+}

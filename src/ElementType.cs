@@ -1,0 +1,11 @@
+public enum ElementType
+{
+    Pyro,
+    Hydro,
+    Cryo,
+    Electro,
+    Anemo,
+    Geo,
+    Dendro,
+    Freeze
+}
