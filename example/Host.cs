@@ -41,7 +41,8 @@ public static class Host
             }
             if (!Do(parts[1], parts.Length > 2 ? parts[2] : ""))
             {
-                break;
+                Write("quit at " + parts[0] + " s");
+                return;
             }
         }
         Write(Engine.QuitRequested ? "Application.Quit" : "end of script");
@@ -52,6 +53,7 @@ public static class Host
     /// </summary>
     public static bool Do(string command, string arg)
     {
+        arg = arg.Trim();
         string[] args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (command)
         {

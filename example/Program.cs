@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 /// <summary>
 /// Usage: Example &lt;input script&gt; [first scene index, default 0: the build's first scene] [Random seed, default 0]
@@ -13,6 +14,7 @@ public static class Program
             Console.WriteLine("usage: Example <input script> [first scene index] [seed]");
             return 1;
         }
+        Engine.LogHandler = Console.WriteLine;
         Host.Start(args.Length > 1 ? int.Parse(args[1]) : 0, args.Length > 2 ? int.Parse(args[2]) : 0);
         Host.Run(File.ReadAllLines(args[0]));
         return 0;

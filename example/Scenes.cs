@@ -112,10 +112,12 @@ public static class Scenes
 
         GameObject help = Inactive(canvas, "HelpPanel");
         Text(canvas, "HelpPanel/Text", "Pick one to four slimes and a level");
-        Add<UIEnableGOButton>(canvas, "HelpButton").UIGO = help;
-        Add<Button>(canvas, "HelpButton").onClick.AddListener(Add<UIEnableGOButton>(canvas, "HelpButton").ButtonClicked);
-        Add<UIDisableGOButton>(canvas, "HelpPanel/CloseButton").UIGO = help;
-        Add<Button>(canvas, "HelpPanel/CloseButton").onClick.AddListener(Add<UIDisableGOButton>(canvas, "HelpPanel/CloseButton").ButtonClicked);
+        UIEnableGOButton open = Add<UIEnableGOButton>(canvas, "HelpButton");
+        open.UIGO = help;
+        Add<Button>(canvas, "HelpButton").onClick.AddListener(open.ButtonClicked);
+        UIDisableGOButton close = Add<UIDisableGOButton>(canvas, "HelpPanel/CloseButton");
+        close.UIGO = help;
+        Add<Button>(canvas, "HelpPanel/CloseButton").onClick.AddListener(close.ButtonClicked);
     }
 
     static void BuildFight()
@@ -187,10 +189,12 @@ public static class Scenes
         game.FixedJoystick = Add<FloatingJoystick>(ui, "Canvas/Joystick");
 
         Text(ui, "Canvas/ExitPanel/Text", "Leave the fight?");
-        Add<UIDisableGOButton>(ui, "Canvas/ExitPanel/ContinueButton").UIGO = Node(ui, "Canvas/ExitPanel");
-        Add<Button>(ui, "Canvas/ExitPanel/ContinueButton").onClick.AddListener(Add<UIDisableGOButton>(ui, "Canvas/ExitPanel/ContinueButton").ButtonClicked);
-        Add<UILoadSceneButton>(ui, "Canvas/ExitPanel/ExitButton").sceneIndex = 0;
-        Add<Button>(ui, "Canvas/ExitPanel/ExitButton").onClick.AddListener(Add<UILoadSceneButton>(ui, "Canvas/ExitPanel/ExitButton").ButtonClicked);
+        UIDisableGOButton resume = Add<UIDisableGOButton>(ui, "Canvas/ExitPanel/ContinueButton");
+        resume.UIGO = Node(ui, "Canvas/ExitPanel");
+        Add<Button>(ui, "Canvas/ExitPanel/ContinueButton").onClick.AddListener(resume.ButtonClicked);
+        UILoadSceneButton leave = Add<UILoadSceneButton>(ui, "Canvas/ExitPanel/ExitButton");
+        leave.sceneIndex = 0;
+        Add<Button>(ui, "Canvas/ExitPanel/ExitButton").onClick.AddListener(leave.ButtonClicked);
         game.ExitPanel = Inactive(ui, "Canvas/ExitPanel");
 
         Add<UIManager>(ui, ".").UIRoot = ui.transform;

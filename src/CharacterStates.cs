@@ -12,16 +12,11 @@ public abstract class CharacterState : State<Character>
     {
         Vector2 input = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
         FloatingJoystick joystick = GameManager.Instance.FixedJoystick;
-        if (joystick != null && joystick.gameObject.activeSelf)
+        if (joystick.gameObject.activeSelf)
         {
             input += new Vector2(joystick.Horizontal, joystick.Vertical);
         }
         return input;
-    }
-
-    private static bool Pressed(MyButton button)
-    {
-        return button != null && button.ButtonPressed;
     }
 
     /// <summary>
@@ -30,19 +25,19 @@ public abstract class CharacterState : State<Character>
     protected bool CheckActionInput()
     {
         UIManager ui = UIManager.Instance;
-        if (Input.GetMouseButton(0) || Pressed(ui.AttButton))
+        if (Input.GetMouseButton(0) || ui.AttButton.ButtonPressed)
         {
             StateMachine.changeState("CastAtt");
         }
-        else if (Input.GetKeyDown(KeyCode.E) || Pressed(ui.EButton))
+        else if (Input.GetKeyDown(KeyCode.E) || ui.EButton.ButtonPressed)
         {
             StateMachine.changeState("CastE");
         }
-        else if (Input.GetKeyDown(KeyCode.Q) || Pressed(ui.QButton))
+        else if (Input.GetKeyDown(KeyCode.Q) || ui.QButton.ButtonPressed)
         {
             StateMachine.changeState("CastQ");
         }
-        else if ((Input.GetKeyDown(KeyCode.LeftShift) || Pressed(ui.DashButton)) && SPBar.Instance.SP >= DashSP)
+        else if ((Input.GetKeyDown(KeyCode.LeftShift) || ui.DashButton.ButtonPressed) && SPBar.Instance.SP >= DashSP)
         {
             StateMachine.changeState("Dash");
         }
@@ -59,13 +54,13 @@ public abstract class CharacterState : State<Character>
     protected bool CheckSwapButtons()
     {
         CharacterManager manager = CharacterManager.Instance;
-        if (!manager.CharacterStateFree || manager.IsCoolingDown || UIManager.Instance.CharacterButtons == null)
+        if (!manager.CharacterStateFree || manager.IsCoolingDown)
         {
             return false;
         }
         for (int i = 0; i < UIManager.Instance.CharacterButtons.Count; i++)
         {
-            if (i != manager.NowActiveCharacterIndex && Pressed(UIManager.Instance.CharacterButtons[i]))
+            if (i != manager.NowActiveCharacterIndex && UIManager.Instance.CharacterButtons[i].ButtonPressed)
             {
                 manager.SwapCharacter(i);
                 return true;
@@ -219,7 +214,8 @@ public class CharacterCastAbility : CharacterState
 
     public override void OnExit()
     {
-        // A cast cut short (bind, swap-out) is aborted so its next run starts from the top.
+        // A cast cut short (a bind, or the swap after a death) is aborted so that its next run
+        // starts from the top.
         if (ability != null)
         {
             ability.AbilityTreeRoot.Abort();

@@ -13,11 +13,11 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : Behaviour
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
 
         private Material shownMaterial;
 
-        public virtual Material material
+        public Material material
         {
             get { return shownMaterial ?? (shownMaterial = new Material { name = "Default UI Material" }); }
             set { shownMaterial = value; }

@@ -91,7 +91,7 @@ public class CharacterControlTests
         Input.SetKey(KeyCode.E, true);
         Steps(2);
         Assert.True(manager.CharacterStateFree);
-        Assert.True(skill.CoolDownRemain < remain);
+        Assert.Equal(remain - 2 / 60f, skill.CoolDownRemain, 3);
 
         Input.SetKey(KeyCode.E, false);
         Engine.Run(skill.AbilityInfo.coolDown);
