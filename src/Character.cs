@@ -8,7 +8,11 @@ using UnityEngine.Events;
 /// </summary>
 public class Character : MonoBehaviour
 {
-    public static class Camp { public const int Player = 0; public const int Enemy = 1; }
+    public static class Camp
+    {
+        public const int Player = 0;
+        public const int Enemy = 1;
+    }
     public System.Action<Character> OnCharacterDeath;
 
     // 由CharacterData管理

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics: world-space shapes (rotation ignored), trigger enter messages, simple bodies.
+// Stand-in for Unity's 2D physics: world-space shapes (only boxes turn with their object), trigger enter messages, simple bodies.
 using System;
 using System.Collections.Generic;
 
@@ -21,11 +21,13 @@ namespace UnityEngine
     }
 
     // A shape is an axis-aligned box (min..max) grown by a radius: boxes, circles and capsules.
+    // A box may be turned by angle (radians) about its centre.
     internal struct Shape
     {
         public Vector2 min;
         public Vector2 max;
         public float radius;
+        public float angle;
 
         public static Shape Box(Vector2 center, Vector2 size)
         {
@@ -53,10 +55,26 @@ namespace UnityEngine
 
         public bool Overlaps(Shape other)
         {
+            if (angle != 0 || other.angle != 0)
+            {
+                return angle != 0 ? OverlapsTurned(other) : other.OverlapsTurned(this);
+            }
             float dx = MathF.Max(0, MathF.Max(other.min.x - max.x, min.x - other.max.x));
             float dy = MathF.Max(0, MathF.Max(other.min.y - max.y, min.y - other.max.y));
             float r = radius + other.radius;
             return dx * dx + dy * dy <= r * r;
+        }
+
+        // The other shape counts as a circle round its centre, seen in this box's own frame.
+        private bool OverlapsTurned(Shape other)
+        {
+            Vector2 center = (min + max) * 0.5f;
+            Vector2 d = (other.min + other.max) * 0.5f - center;
+            float cos = MathF.Cos(-angle);
+            float sin = MathF.Sin(-angle);
+            Vector2 local = new Vector2(d.x * cos - d.y * sin, d.x * sin + d.y * cos);
+            Shape circle = new Shape { min = local, max = local, radius = (other.max - other.min).magnitude / 2 + other.radius };
+            return new Shape { min = min - center, max = max - center, radius = radius }.Overlaps(circle);
         }
     }
 
@@ -183,7 +201,7 @@ namespace UnityEngine
         internal Shape WorldShape()
         {
             Vector3 scale = transform.lossyScale;
-            Vector2 center = (Vector2)transform.position + new Vector2(offset.x * scale.x, offset.y * scale.y);
+            Vector2 center = transform.position + transform.rotation * new Vector3(offset.x * scale.x, offset.y * scale.y, 0);
             return LocalShape(center, new Vector2(scale.x, scale.y));
         }
 
@@ -196,7 +214,9 @@ namespace UnityEngine
 
         internal override Shape LocalShape(Vector2 center, Vector2 scale)
         {
-            return Shape.Box(center, new Vector2(size.x * scale.x, size.y * scale.y));
+            Shape shape = Shape.Box(center, new Vector2(size.x * scale.x, size.y * scale.y));
+            shape.angle = transform.rotation.eulerAngles.z * Mathf.Deg2Rad;
+            return shape;
         }
     }
 

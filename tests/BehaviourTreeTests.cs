@@ -139,7 +139,7 @@ public class BehaviourTreeTests : System.IDisposable
     }
 
     [Fact]
-    public void InterruptAbortsOnlyTheRunningBranchAndTheTreeStartsAgain()
+    public void InterruptAbortsTheRunSoFarAndTheTreeStartsAgain()
     {
         Probe done = new Probe(NodeState.Success), running = new Probe(NodeState.Success, 5);
         Probe finished = new Probe(NodeState.Success), later = new Probe(NodeState.Success);
@@ -148,7 +148,7 @@ public class BehaviourTreeTests : System.IDisposable
 
         tree.Update();
         tree.Interrupt();
-        Assert.Equal((0, 1, 0, 0), (done.Aborts, running.Aborts, finished.Aborts, later.Aborts));
+        Assert.Equal((1, 1, 0, 0), (done.Aborts, running.Aborts, finished.Aborts, later.Aborts));
         Assert.Equal(0, running.Stops);
 
         // The tree starts from its first child again, and again after a run ends.

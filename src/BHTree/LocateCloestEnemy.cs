@@ -1,4 +1,5 @@
 using UnityEngine;
+using Camp = Character.Camp;
 
 namespace BHTree
 {
