@@ -329,8 +329,8 @@ public class Ability
         }
 
         // Imprisonment comes last, after knockback, and only for targets with state changes
-        // enabled.
-        if (abilityInfo.imprisonedHit && targetCharacter.stateEnabled)
+        // enabled that this hit did not kill.
+        if (abilityInfo.imprisonedHit && targetCharacter.stateEnabled && targetCharacter.State != CharacterStatus.Death)
         {
             targetCharacter.State = CharacterStatus.Imprisoned;
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MovementAgent : MonoBehaviour
 {
-    public float moveSpeed = 40f;
+    public float moveSpeed = 30f;
     public bool UsingForce = true;
 
     private float stopDistance = 0.1f;

@@ -45,6 +45,7 @@ public class XianglingLevelDirector : LevelDirector
         // OnDeath again.
         enemy.IsInvincible = true;
         enemy.State = CharacterStatus.Stopped;
+        enemy.BehaviorTree.Interrupt();
         if (BossState == 1)
         {
             Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.StageChangeOne);

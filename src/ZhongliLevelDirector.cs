@@ -40,6 +40,7 @@ public class ZhongliLevelDirector : LevelDirector
     {
         enemy.IsInvincible = true;
         enemy.State = CharacterStatus.Stopped;
+        enemy.BehaviorTree.Interrupt();
         if (BossState == 1)
         {
             Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ZhongliStageChangeOne);

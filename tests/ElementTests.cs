@@ -20,6 +20,7 @@ public class ElementTests
         go.tag = "Enemy";
         go.AddComponent<Animator>();
         go.AddComponent<Rigidbody2D>();
+        go.AddComponent<SpriteRenderer>();
         character = go.AddComponent<Character>();
         character.CharacterInfo = new CharacterInfo { maxHP = 10000f, HP = 10000f, camp = 1 };
         character.MovementAgent = go.AddComponent<MovementAgent>();
@@ -121,6 +122,52 @@ public class ElementTests
         Assert.Equal(CharacterStatus.Normal, character.State);
         Engine.Step();
         Assert.Equal(1f, character.Animator.speed);
+    }
+
+    class Controls : State<Character>
+    {
+        public int Updates;
+
+        public override void OnUpdate()
+        {
+            Updates++;
+        }
+    }
+
+    [Fact]
+    public void BindStopsTheControlsUntilAHitOrItsTime()
+    {
+        character.gameObject.tag = "Player";
+        character.CharacterInfo.camp = 0;
+        Collider2D collider = character.gameObject.AddComponent<CapsuleCollider2D>();
+        Controls controls = new Controls();
+        character.StateMachine = new StateMachine<Character>(character);
+        character.StateMachine.registerState("Idle", controls);
+        Character boss = new GameObject("Boss").AddComponent<Character>();
+        boss.CharacterInfo = new CharacterInfo { camp = 1 };
+        Ability bind = new Ability { Owner = boss, AbilityInfo = new AbilityInfo { damage = new[] { 100f }, hitFlash = true, forceLevel = -1, imprisonedHit = true } };
+        Ability hit = new Ability { Owner = boss, AbilityInfo = new AbilityInfo { damage = new[] { 100f }, hitFlash = true, forceLevel = -1 } };
+        Engine.Step();
+
+        bind.defaultOnHitTargetCallback(collider);
+        Engine.Run(1f);
+        Assert.Equal(CharacterStatus.Imprisoned, character.State);
+        Assert.Equal(0, controls.Updates);
+        hit.defaultOnHitTargetCallback(collider);
+        Engine.Step();
+        Assert.Equal(CharacterStatus.Normal, character.State);
+        Assert.Equal(1, controls.Updates);
+
+        bind.defaultOnHitTargetCallback(collider);
+        Engine.Run(4.9f);
+        Assert.Equal(CharacterStatus.Imprisoned, character.State);
+        Engine.Run(0.2f);
+        Assert.Equal(CharacterStatus.Normal, character.State);
+
+        // A hit that kills does not bind.
+        character.CharacterInfo.HP = 50f;
+        bind.defaultOnHitTargetCallback(collider);
+        Assert.Equal(CharacterStatus.Death, character.State);
     }
 
     [Fact]

@@ -70,6 +70,20 @@ public class JobTests : System.IDisposable
         Engine.Run(8);
     }
 
+    // Takes the boss's HP to zero as it begins a cast of the ability, waits out the phase change
+    // and returns the boss's sounds from then on.
+    List<string> DefeatMidCast(Character boss, int abilityID)
+    {
+        Ability ability = boss.AbilityManager.GetAbilityByID(abilityID);
+        while (!ability.IsCoolingDown && Time.time < 60)
+        {
+            Engine.Step();
+        }
+        int mark = log.Count;
+        Defeat(boss);
+        return log.Skip(mark).Where(l => l.StartsWith("[Audio] " + boss.CharacterDataSO.characterName) && !l.Contains("StageChange")).ToList();
+    }
+
     [Fact]
     public void TitleStartsTheFight()
     {
@@ -204,7 +218,8 @@ public class JobTests : System.IDisposable
     {
         StartFight("Xiangling");
         Character boss = Enemy("Xiangling");
-        Defeat(boss);
+        // The cut-off cast is not taken up again: the next phase casts anew.
+        Assert.Contains(DefeatMidCast(boss, 14), s => s != "[Audio] XianglingAtt2");
         Assert.Equal(1.2f, boss.Animator.speed);
         Assert.Equal(CharacterStatus.Normal, boss.State);
         Assert.Equal(boss.CharacterInfo.maxHP, boss.CharacterInfo.HP);
@@ -224,7 +239,7 @@ public class JobTests : System.IDisposable
     {
         StartFight("Zhongli");
         Character boss = Enemy("Zhongli");
-        Defeat(boss);
+        Assert.Contains(DefeatMidCast(boss, 26), s => s != "[Audio] ZhongliDash");
         Assert.Equal(CharacterStatus.Normal, boss.State);
         Defeat(boss);
         Assert.Equal(CharacterStatus.Stopped, boss.State);
