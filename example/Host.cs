@@ -86,7 +86,7 @@ public static class Host
     }
 
     /// <summary>
-    /// A text view of the screen: active texts, bar fills, canvas group alphas and the characters.
+    /// A text view of the screen: active texts, bar fills, element icons, canvas group alphas and the characters.
     /// </summary>
     public static string Show()
     {
@@ -110,6 +110,10 @@ public static class Host
         foreach (SlicedFilledImage i in UnityEngine.Object.FindObjectsOfType<SlicedFilledImage>())
         {
             s.Append($"\n  fill  {Path(i.transform)}: {i.fillAmount:0.###}");
+        }
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent?.GetComponent<UIElementContainerController>() != null))
+        {
+            s.Append($"\n  elem  {Path(t)}");
         }
         foreach (CanvasGroup g in UnityEngine.Object.FindObjectsOfType<CanvasGroup>())
         {

@@ -28,19 +28,15 @@ public class ElementContainer : MonoBehaviour
 
     void Update()
     {
-        bool changed = false;
         foreach (ElementAttachmentData data in attachmentDict.Values)
         {
             if (data.amount > 0f)
             {
                 data.amount = Mathf.Max(data.amount - decayPerSecond * Time.deltaTime, 0f);
-                changed = true;
             }
         }
-        if (changed)
-        {
-            OnAttachmentDictChanged.Invoke(attachmentDict);
-        }
+        // Raised every frame, so a panel newly bound to this character shows its elements at once.
+        OnAttachmentDictChanged.Invoke(attachmentDict);
 
         if (character.State == CharacterStatus.Frozen && attachmentDict[ElementType.Freeze].amount <= 0f)
         {

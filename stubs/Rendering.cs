@@ -59,26 +59,30 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
+        // How long a run lasts from Play, in scaled seconds.
+        [SerializeField]
+        private float duration = 1;
+        [NonSerialized]
+        private float runEnd;
 
         public void Play()
         {
-            isPlaying = true;
+            runEnd = Time.time + duration;
         }
 
         public void Stop()
         {
-            isPlaying = false;
+            runEnd = 0;
         }
 
         public void Stop(bool withChildren)
         {
-            isPlaying = false;
+            Stop();
         }
 
         public bool IsAlive(bool withChildren)
         {
-            return isPlaying;
+            return Time.time < runEnd;
         }
     }
 }

@@ -189,8 +189,13 @@ public class JobTests : System.IDisposable
     public void SwapsByKeyWithCooldownAndOnDeath()
     {
         StartFight("Xiangling");
+        // The player panel shows the active slime's elements: the one swapped in carries none.
+        Leader().ElementContainer.AttachElement(ElementType.Pyro, 5);
+        Engine.Step();
+        Assert.True(Active("UIRoot/Canvas/PlayerPanel/ElementContainer/Pyro"));
         Do("down Alpha2", "up Alpha2", "down Alpha3", "up Alpha3");
         Assert.Equal(1, CharacterManager.Instance.NowActiveCharacterIndex);
+        Assert.False(Active("UIRoot/Canvas/PlayerPanel/ElementContainer/Pyro"));
         Assert.Equal(0.5f, Engine.Find("UIRoot/Canvas/CharacterPanel").GetComponent<CanvasGroup>().alpha);
         Engine.Run(1);
         Do("down Alpha3", "up Alpha3");
