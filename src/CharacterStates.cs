@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Controls of the active slime: axes or joystick move, left mouse attacks, E and Q cast, Left
+/// Controls of the active slime: axes move, left mouse attacks, E and Q cast, Left
 /// Shift dashes; the on-screen buttons do the same as their keys.
 /// </summary>
 public abstract class CharacterState : State<Character>
@@ -10,13 +10,7 @@ public abstract class CharacterState : State<Character>
 
     protected Vector2 MoveInput()
     {
-        Vector2 input = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
-        FloatingJoystick joystick = GameManager.Instance.FixedJoystick;
-        if (joystick.gameObject.activeSelf)
-        {
-            input += new Vector2(joystick.Horizontal, joystick.Vertical);
-        }
-        return input;
+        return new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
     }
 
     /// <summary>

@@ -13,11 +13,9 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
                 instance = FindObjectOfType<T>();
                 if (instance == null)
                 {
+                    // Made here, with no object of its own in the scene, it is kept across scene
+                    // loads: so the chosen party and level are carried into the fight scene.
                     instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                }
-                // The chosen party and level are carried into the fight scene.
-                if (instance is DataCrossScene)
-                {
                     DontDestroyOnLoad(instance.gameObject);
                 }
             }

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -100,14 +99,6 @@ namespace UnityEngine
             string first = slash < 0 ? path : path.Substring(0, slash);
             return objects.Where(go => !go.destroyed && go.transform.parentT is null && go.name == first)
                 .Select(go => slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1))).FirstOrDefault(t => t != null)?.go;
-        }
-
-        public static GameObject LoadPrefabJson(string json)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(json))
-            {
-                return AssetLoader.BuildPrefab(doc.RootElement, null);
-            }
         }
 
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabledValue && mb.go.activeInHierarchy;

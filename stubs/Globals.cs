@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 public class FloatingJoystick : MonoBehaviour
 {
-    public float Horizontal { get; set; }
-    public float Vertical { get; set; }
 }
 
 public class SlicedFilledImage : MaskableGraphic

@@ -20,14 +20,17 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
-        static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down ? held.Add(key) : held.Remove(key))
+            if (!down)
             {
-                (down ? downFrame : upFrame)[key] = Time.frameCount + 1;
+                held.Remove(key);
+            }
+            else if (held.Add(key))
+            {
+                downFrame[key] = Time.frameCount + 1;
             }
         }
 
@@ -45,13 +48,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out int f) && f == Time.frameCount;
-        public static bool GetKeyUp(KeyCode key) => upFrame.TryGetValue(key, out int f) && f == Time.frameCount;
         public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => GetAxisRaw(axisName);
 
         public static float GetAxisRaw(string axisName)
@@ -87,7 +85,6 @@ namespace UnityEngine
         {
             held.Clear();
             downFrame.Clear();
-            upFrame.Clear();
             axes.Clear();
         }
     }
