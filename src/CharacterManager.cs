@@ -75,6 +75,7 @@ public class CharacterManager : Singleton<CharacterManager>
 
     void Update()
     {
+        UpdateSwapEnabled();
         if (swapEnabled && Input.GetKeyDown(KeyCode.Alpha1))
         {
             SwapCharacter(0);

@@ -16,6 +16,7 @@ public class HydroSlimeEAO : AbilityObject
         if (target == null)
         {
             Destroy(gameObject);
+            enabled = false;
             return;
         }
         // Parenting makes the effect follow the target and be destroyed together with it.

@@ -68,6 +68,7 @@ public class XianglingLevelDirector : LevelDirector
 
     private void DealBossState()
     {
+        if (Singleton<GameManager>.Instance.isGameOver) return;
         if(BossState == 3)
         {
             //赢了

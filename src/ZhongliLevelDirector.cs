@@ -64,6 +64,7 @@ public class ZhongliLevelDirector : LevelDirector
 
     private void DealBossState()
     {
+        if (Singleton<GameManager>.Instance.isGameOver) return;
         if(BossState == 3)
         {
             Singleton<GameManager>.Instance.UITimer.StopTimer();

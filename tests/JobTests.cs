@@ -189,6 +189,11 @@ public class JobTests : System.IDisposable
     public void SwapsByKeyWithCooldownAndOnDeath()
     {
         StartFight("Xiangling");
+        // No swap while the active slime is bound; once the bind is over, the same key swaps.
+        Leader().State = CharacterStatus.Imprisoned;
+        Do("down Alpha2", "up Alpha2");
+        Assert.Equal(0, CharacterManager.Instance.NowActiveCharacterIndex);
+        Engine.Run(5.1f);
         // The player panel shows the active slime's elements: the one swapped in carries none.
         Leader().ElementContainer.AttachElement(ElementType.Pyro, 5);
         Engine.Step();
@@ -254,6 +259,22 @@ public class JobTests : System.IDisposable
         Assert.Equal(50, GameManager.Instance.ZhenLongCamera.Priority);
         Assert.True(GameManager.Instance.isGameOver);
         Assert.Equal("挑战成功", Text("UIRoot/Canvas/ResultPanel/ResultText"));
+    }
+
+    [Fact]
+    public void ZhongliFightEndsOnADefeatDuringThePhaseChange()
+    {
+        StartFight("Zhongli");
+        Character boss = Enemy("Zhongli");
+        Defeat(boss);
+        boss.CharacterInfo.TakeDamage(boss.CharacterInfo.HP);
+        foreach (Character c in Party)
+        {
+            c.CharacterInfo.TakeDamage(10000);
+        }
+        Engine.Run(8);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Character>(), c => c.CharacterDataSO.characterName == "Long");
+        Assert.Equal("挑战失败", Text("UIRoot/Canvas/ResultPanel/ResultText"));
     }
 
     [Fact]
