@@ -383,7 +383,7 @@ public static class AbilityFactory
             Vector2 pos = cloestEnemy.transform.position;
             float px = Mathf.Clamp(pos.x, -16, 16);
 
-            LongZhua.transform.position = new Vector3(pos.x, pos.y + 20, 0);
+            LongZhua.transform.position = new Vector3(px, pos.y + 20, 0);
 
             Timer.Register(0.4f, () => {
                 // The tag becomes "Enemy" only when the fall ends at 0.4 s, so the claw is not

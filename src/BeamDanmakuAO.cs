@@ -52,7 +52,7 @@ public class BeamDanmakuAO : AbilityObject
     {
         Vector3[] nowPos = null;
         // The target is searched again before each wave so beams aim at the current closest enemy;
-        // if none is found here, target is null.
+        // if none is found, the wave aims where the last one did.
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
         Vector3 targetPos = target.transform.position;
         nowPos = LeftPos;
@@ -60,19 +60,19 @@ public class BeamDanmakuAO : AbilityObject
         yield return new WaitForSeconds(2f);
 
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
-        targetPos = target.transform.position;
+        if (target != null) targetPos = target.transform.position;
         nowPos = RightPos;
         ExecuteOnePos(nowPos, targetPos);
         yield return new WaitForSeconds(2f);
   
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
-        targetPos = target.transform.position;
+        if (target != null) targetPos = target.transform.position;
         nowPos = FrontPos;
         ExecuteOnePos(nowPos, targetPos);
         yield return new WaitForSeconds(2f);
 
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
-        targetPos = target.transform.position;
+        if (target != null) targetPos = target.transform.position;
         nowPos = FrontPos;
         ExecuteOnePos(nowPos, targetPos);
         yield return new WaitForSeconds(2f);

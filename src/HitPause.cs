@@ -21,10 +21,10 @@ public class HitPause : Singleton<HitPause>
     {
         if (waiting)
         {
-            // StopCoroutine with a new enumerator does not match the running coroutines, so these
-            // calls do not stop the earlier ones.
-            StopCoroutine(TimeStop());
-            StopCoroutine(CameraShake());
+            // Ends the running pause and shakes, so none of them resets the time scale or waiting
+            // during the close-up.
+            StopAllCoroutines();
+            perlin.m_AmplitudeGain = 0f;
         }
         waiting = true;
         StartCoroutine(TimeSlowAndRecover(camera));

@@ -52,6 +52,6 @@ public class Projectile : MonoBehaviour
     }
 
     private void OnTriggerEnter2D(Collider2D other) {
-        ability.defaultOnHitTargetCallback(other, gameObject);
+        ability?.defaultOnHitTargetCallback(other, gameObject);
     }
 }

@@ -23,6 +23,7 @@ public class SPBar : Singleton<SPBar>
         set
         {
             SPNow = value;
+            bar.fillAmount = SPNow / SPMax * factor + minFillAmount;
         }
     }
 

@@ -8,11 +8,12 @@ public class Spin : MonoBehaviour {
 	protected float turnDegPerFrame;
 	
 	public void Start () {
-		// Converted once, from the first frame's delta time, into degrees per frame.
+		// Degrees for this frame; Update converts again from each frame's delta time.
 		turnDegPerFrame = turnDegPerSec*Time.deltaTime;
 	}
 	
 	public void Update () {
+		turnDegPerFrame = turnDegPerSec*Time.deltaTime;
 		transform.Rotate (localAxis, turnDegPerFrame);
 	}
 }

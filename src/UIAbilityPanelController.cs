@@ -74,24 +74,22 @@ public class UIAbilityPanelController : MonoBehaviour
         // untouched for them.
         if (abilityInfoCooldown > 0f)
         {
+            coolDownRemain = ability.CoolDownRemain;
             if (cooldownCircle != null)
             {
-                // The remaining time is only read when a cooldown circle exists, so without one
-                // the countdown keeps its previous value.
-                coolDownRemain = ability.CoolDownRemain;
                 cooldownCircle.fillAmount = coolDownRemain / abilityInfoCooldown;
-                Color newColor = abilityIcon.color;
-                if (coolDownRemain > 0f)
-                {
-                    newColor.a = 0.6f;
-                }
-                else
-                {
-                    newColor.a = 1f;
-                }
-
-                abilityIcon.color = newColor;
             }
+            Color newColor = abilityIcon.color;
+            if (coolDownRemain > 0f)
+            {
+                newColor.a = 0.6f;
+            }
+            else
+            {
+                newColor.a = 1f;
+            }
+
+            abilityIcon.color = newColor;
 
             if (cooldownText != null)
             {

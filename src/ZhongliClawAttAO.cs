@@ -51,9 +51,8 @@ public class ZhongliClawAttAO : AbilityObject
 
     private void DealDamage()
     {
-        // Strip is 5 units wide around the warning x, but always spans world y -4 to 4, whatever
-        // the target's height.
-        Collider2D[] cols = Physics2D.OverlapAreaAll(new Vector2(warningPosX - 2.5f, -4.0f), new Vector2(warningPosX + 2.5f, 4.0f));
+        // The area is 5 units wide and 8 tall, centred on the warning.
+        Collider2D[] cols = Physics2D.OverlapAreaAll(new Vector2(warningPosX - 2.5f, warningPosY - 4.0f), new Vector2(warningPosX + 2.5f, warningPosY + 4.0f));
         foreach (Collider2D c in cols)
         {
             ability.defaultOnHitTargetCallback(c, null);

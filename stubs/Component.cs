@@ -88,5 +88,16 @@ namespace UnityEngine
                 }
             }
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine c in Engine.coroutines)
+            {
+                if (c.owner == this)
+                {
+                    c.done = true;
+                }
+            }
+        }
     }
 }

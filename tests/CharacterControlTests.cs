@@ -134,6 +134,19 @@ public class CharacterControlTests
     }
 
     [Fact]
+    public void SpinTurnsByScaledTime()
+    {
+        Spin spin = new GameObject("Spin").AddComponent<Spin>();
+        spin.localAxis = new Vector3(0, 0, 1);
+        Steps(1);
+        Quaternion turned = spin.transform.rotation;
+        Time.timeScale = 0;
+        Steps(30);
+        Time.timeScale = 1;
+        Assert.Equal(turned, spin.transform.rotation);
+    }
+
+    [Fact]
     public void PoolReusesAReleasedCopyAndSkipsDestroyedOnes()
     {
         GameObject prefab = new GameObject("Bullet");

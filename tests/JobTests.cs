@@ -84,6 +84,15 @@ public class JobTests : System.IDisposable
         return log.Skip(mark).Where(l => l.StartsWith("[Audio] " + boss.CharacterDataSO.characterName) && !l.Contains("StageChange")).ToList();
     }
 
+    // Spawns the ability's object on the boss as its tree does.
+    static GameObject Cast(Character boss, int abilityID)
+    {
+        Ability ability = boss.AbilityManager.GetAbilityByID(abilityID);
+        GameObject go = Object.Instantiate(ability.AbilityInfo.pfAbilityObject, boss.transform);
+        go.GetComponent<AbilityObject>().Setup(ability);
+        return go;
+    }
+
     [Fact]
     public void TitleStartsTheFight()
     {
@@ -237,7 +246,13 @@ public class JobTests : System.IDisposable
         Assert.Equal(1.5f, boss.Animator.speed);
         Assert.Contains("[Audio] BackGroundMusicTwo", log);
         Assert.False(GameManager.Instance.isGameOver);
-        Defeat(boss);
+        // A hit pause still running does not cut the close-up short.
+        HitPause.Instance.ExecuteHitPause();
+        boss.CharacterInfo.TakeDamage(boss.CharacterInfo.HP);
+        Engine.Run(1);
+        Assert.True(Time.timeScale < 0.5f);
+        Engine.Run(7);
+        Assert.Equal(0, GameManager.Instance.MainCamera.GetCinemachineComponent<Cinemachine.CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain);
         Assert.True(GameManager.Instance.isGameOver);
         Assert.Equal("挑战成功", Text("UIRoot/Canvas/ResultPanel/ResultText"));
         Assert.Contains("[Audio] Success", log);
@@ -259,6 +274,21 @@ public class JobTests : System.IDisposable
         Assert.Equal(50, GameManager.Instance.ZhenLongCamera.Priority);
         Assert.True(GameManager.Instance.isGameOver);
         Assert.Equal("挑战成功", Text("UIRoot/Canvas/ResultPanel/ResultText"));
+
+        // Long's claw hits its target at any height; its beam waves go on at the last aim once
+        // the target has left their range.
+        Character dragon = Enemy("Long");
+        Leader().IsInvincible = false;
+        Leader().transform.position = new Vector3(0, 6, 0);
+        float hp = Leader().CharacterInfo.HP;
+        Cast(dragon, 30);
+        Engine.Run(1);
+        Assert.True(Leader().CharacterInfo.HP < hp);
+        GameObject beams = Cast(dragon, 35);
+        Engine.Run(1);
+        Leader().transform.position = new Vector3(500, 0, 0);
+        Engine.Run(10);
+        Assert.True(beams == null);
     }
 
     [Fact]
