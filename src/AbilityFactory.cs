@@ -681,9 +681,9 @@ public static class AbilityFactory
         {
             // With no enemy found, no force is applied, but the hitbox still opens and closes on
             // the animation events.
-            Character LongTou = blackboard.GetData("cloestEnemy") as Character;
-            if(LongTou != null)
-                context.rb.AddForce((LongTou.transform.position - context.transform.position).normalized * power, ForceMode2D.Impulse);
+            Character cloestEnemy = blackboard.GetData("cloestEnemy") as Character;
+            if(cloestEnemy != null)
+                context.rb.AddForce((cloestEnemy.transform.position - context.transform.position).normalized * power, ForceMode2D.Impulse);
         });
 
         WaitAnimEvent WaitAnimDashEnd = new WaitAnimEvent("DashEnd");

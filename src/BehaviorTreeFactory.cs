@@ -31,9 +31,9 @@ public static class BehaviorTreeFactory
         Debug.Log("setUp Long BehaviorTree");
         // Pairs cast 31 with a 5.7 s wait, so this branch holds the boss that long. The other two
         // random branches use the same window.
-        Parallel cast1_53s = new Parallel();
-        cast1_53s.addChild(new CastAbility(31));
-        cast1_53s.addChild(new WaitTime(5.7f));
+        Parallel yunshiYu = new Parallel();
+        yunshiYu.addChild(new CastAbility(31));
+        yunshiYu.addChild(new WaitTime(5.7f));
 
         Parallel sand3 = new Parallel();
         Sequence sand = new Sequence();
@@ -44,17 +44,17 @@ public static class BehaviorTreeFactory
         sand3.addChild(sand3_2);
         sand3.addChild(new WaitTime(5.7f));
 
-        Parallel cast2_53s = new Parallel();
-        cast2_53s.addChild(new CastAbility(32));
-        cast2_53s.addChild(new WaitTime(5.7f));
+        Parallel generateLongZhua = new Parallel();
+        generateLongZhua.addChild(new CastAbility(32));
+        generateLongZhua.addChild(new WaitTime(5.7f));
 
         Sequence rockSandRandom = new Sequence();
         rockSandRandom.addChild(new CastAbility(34));
         rockSandRandom.addChild(new WaitTime(0.4f));
         RandomSelector random = new RandomSelector();
-        random.addChild(cast1_53s);
+        random.addChild(yunshiYu);
         random.addChild(sand3);
-        random.addChild(cast2_53s);
+        random.addChild(generateLongZhua);
         // The same random node is added twice, so two picks follow cast 34. Being one object, any
         // state it keeps is shared by both slots.
         rockSandRandom.addChild(random);
@@ -142,9 +142,9 @@ public static class BehaviorTreeFactory
         qianSuo.addChild(new CastAbility(29));
         qianSuo.addChild(new WaitTime(1.2f));
 
-        Sequence cast3_52 = new Sequence();
-        cast3_52.addChild(new CastAbility(37));
-        cast3_52.addChild(new WaitTime(0.8f));
+        Sequence yanji = new Sequence();
+        yanji.addChild(new CastAbility(37));
+        yanji.addChild(new WaitTime(0.8f));
         //石化
         Sequence rockAttack = new Sequence();
         rockAttack.addChild(new A_MoveTo());
@@ -160,66 +160,66 @@ public static class BehaviorTreeFactory
         elementalFreezeAttack.addChild(new WaitTime(0.6f));
 
         Sequence rockSheildElementalFreezeAttack = new Sequence();
-        Repeat cast4Repeat = new Repeat( (new CastAbility(27)), 5);
-        rockSheildElementalFreezeAttack.addChild(cast4Repeat);
+        Repeat rockSheildElementalFreezeAttackRepeat = new Repeat( (new CastAbility(27)), 5);
+        rockSheildElementalFreezeAttack.addChild(rockSheildElementalFreezeAttackRepeat);
         rockSheildElementalFreezeAttack.addChild(new WaitTime(0.6f));
 
-        Sequence cast1_12Seq = new Sequence();
-        cast1_12Seq.addChild(new CastAbility(28));
-        cast1_12Seq.addChild(new WaitTime(1.4f));
+        Sequence rockFall = new Sequence();
+        rockFall.addChild(new CastAbility(28));
+        rockFall.addChild(new WaitTime(1.4f));
 
-        Sequence cast2_12Seq = new Sequence();
-        cast2_12Seq.addChild(new CastAbility(41));
-        cast2_12Seq.addChild(new WaitTime(1f));
-        cast2_12Seq.addChild(new CastAbility(41));
-        cast2_12Seq.addChild(new WaitTime(1f));
-        cast2_12Seq.addChild(new CastAbility(39));
-        cast2_12Seq.addChild(new WaitTime(1f));
+        Sequence coinAttack = new Sequence();
+        coinAttack.addChild(new CastAbility(41));
+        coinAttack.addChild(new WaitTime(1f));
+        coinAttack.addChild(new CastAbility(41));
+        coinAttack.addChild(new WaitTime(1f));
+        coinAttack.addChild(new CastAbility(39));
+        coinAttack.addChild(new WaitTime(1f));
 
-        // Weights total 60. rockAttack, elementalFreezeAttack and cast2_12Seq each get 1 in 6; the
+        // Weights total 60. rockAttack, elementalFreezeAttack and coinAttack each get 1 in 6; the
         // other two get 1 in 4 each.
         WeightedRandomSelector rockRegionAction = new WeightedRandomSelector();
         rockRegionAction.addChild(rockAttack, 10);
         rockRegionAction.addChild(elementalFreezeAttack, 10);
         rockRegionAction.addChild(rockSheildElementalFreezeAttack, 15);
-        rockRegionAction.addChild(cast1_12Seq, 15);
-        rockRegionAction.addChild(cast2_12Seq, 10);
+        rockRegionAction.addChild(rockFall, 15);
+        rockRegionAction.addChild(coinAttack, 10);
         Repeat rockRegionActionRepeat = new Repeat((rockRegionAction), 4);
-        Sequence cast1 = new Sequence();
-        cast1.addChild(cast3_52);
-        cast1.addChild(rockRegionActionRepeat);
-        cast1.addChild(new WaitTime(0.5f));
+        Sequence rockRegionRound = new Sequence();
+        rockRegionRound.addChild(yanji);
+        rockRegionRound.addChild(rockRegionActionRepeat);
+        rockRegionRound.addChild(new WaitTime(0.5f));
         // Each round is cast 37, four weighted picks and a 0.5 s pause. Three rounds give twelve
         // picks.
-        Repeat cast2Repeat = new Repeat((cast1), 3);
+        Repeat rockRegionRoundRepeat = new Repeat((rockRegionRound), 3);
         //石化区域
         Selector rockRegion = new Selector();
-        // cast2Repeat is reached only when qianSuo does not succeed.
+        // rockRegionRoundRepeat is reached only when qianSuo does not succeed.
         rockRegion.addChild(qianSuo);
-        rockRegion.addChild(cast2Repeat);
+        rockRegion.addChild(rockRegionRoundRepeat);
 
-        Sequence twoStar = new Sequence();
-        twoStar.addChild(new CheckCondition(
+        Sequence oneStar = new Sequence();
+        oneStar.addChild(new CheckCondition(
             (context, blackboard) => {
                 // BossState must be on the blackboard before ticking, because casting a missing
                 // (null) entry to the enum throws.
                 return (BossState)blackboard.GetData("BossState") == BossState.OneStar;
             }
         ));
-        twoStar.addChild(hideAndFarAttack);
-        Sequence sixStar = new Sequence();
+        oneStar.addChild(hideAndFarAttack);
+        Sequence twoStar = new Sequence();
         // Runs the rock region while BossState is TwoStar.
-        sixStar.addChild(new CheckCondition(
+        twoStar.addChild(new CheckCondition(
             (context, blackboard) => {
                 return (BossState)blackboard.GetData("BossState") == BossState.TwoStar;
             }
         ));
-        sixStar.addChild(rockRegion);
+        twoStar.addChild(rockRegion);
         // Later phases are tried first. When no phase matches, the 2 s wait keeps the root from
         // failing.
         Selector root = new Selector();
-        root.addChild(sixStar);
         root.addChild(twoStar);
+        root.addChild(oneStar);
         root.addChild((new WaitTime(2f)));
         return root;
     }
@@ -280,8 +280,8 @@ public static class BehaviorTreeFactory
 
         Sequence attack1R = new Sequence();
         // Cast 16 three times with no gap, then a 0.4 s pause.
-        var attack1Wait = new Repeat((new CastAbility(16)), 3);
-        attack1R.addChild(attack1Wait);
+        var attack1Repeat = new Repeat((new CastAbility(16)), 3);
+        attack1R.addChild(attack1Repeat);
         attack1R.addChild(new WaitTime(0.4f));
 
         Sequence attack2R = new Sequence();
