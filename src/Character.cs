@@ -180,11 +180,11 @@ public class Character : MonoBehaviour
                         this.AttachTimer(2.5f, () =>
                         {
                             OnCharacterDeath?.Invoke(this);
-                        }, updateHandler: (ratio) =>
+                        }, updateHandler: (nowTime) =>
                         {
-                            // The fade value is the ratio divided by 2.5. If the timer passes
-                            // elapsed seconds, this runs from 0 to 1 over the fade.
-                            spriteRenderer.material.SetFloat("_Fade", ratio / 2.5f);
+                            // The timer passes the elapsed seconds, so the fade value runs from 0
+                            // to 1 over the 2.5 seconds.
+                            spriteRenderer.material.SetFloat("_Fade", nowTime / 2.5f);
                         });
                     }
                     else

@@ -76,9 +76,9 @@ public class SpearProjectileSpawner : AbilityObject
         {
             // Cos feeds x and sin feeds y, so the angle is measured from the world x axis plus the
             // spawner's rotation.
-            float tempsin = Mathf.Cos((basePhi + phi + transform.rotation.eulerAngles.z) * Mathf.Deg2Rad);
-            float tempcos = Mathf.Sin((basePhi + phi + transform.rotation.eulerAngles.z) * Mathf.Deg2Rad);
-            Vector2 direction = new Vector2(tempsin, tempcos);
+            float tempcos = Mathf.Cos((basePhi + phi + transform.rotation.eulerAngles.z) * Mathf.Deg2Rad);
+            float tempsin = Mathf.Sin((basePhi + phi + transform.rotation.eulerAngles.z) * Mathf.Deg2Rad);
+            Vector2 direction = new Vector2(tempcos, tempsin);
 
             int rand = Random.Range(0, Spears.Length);
             PoolProjectile arrow = PoolManager.SpawnObject(Spears[rand], transform.position, Quaternion.identity).GetComponent<PoolProjectile>();

@@ -34,12 +34,12 @@ public class UITimer : MonoBehaviour
     {
         // One WaitForSeconds instance is reused across iterations to avoid allocating every
         // second.
-        WaitForSeconds frame = new WaitForSeconds(1);
+        WaitForSeconds oneSecond = new WaitForSeconds(1);
         while (!stopped)
         {
             TotalTime++;
             TimeText.SetText(GetTimeStr());
-            yield return frame;
+            yield return oneSecond;
         }
     }
 

@@ -24,7 +24,7 @@ public class ZhongliYanjiAO : AbilityObject
         insideRandomCircle.y = Mathf.Clamp(insideRandomCircle.y, -8, 8);
         transform.position = new Vector3(insideRandomCircle.x, insideRandomCircle.y, 0);
         transform.parent = null;
-        StartCoroutine(Function());
+        StartCoroutine(Execute());
     }
 
     void DealDamage()
@@ -36,7 +36,7 @@ public class ZhongliYanjiAO : AbilityObject
         }
     }
 
-    IEnumerator Function()
+    IEnumerator Execute()
     {
         animator.Play("Zhuzi_Appear", -1, 0);
         yield return new WaitForSeconds(0.5f);
