@@ -92,9 +92,9 @@ public class Character : MonoBehaviour
     // Start 可用于角色配置，包括角色数据和角色控制器的初始化。
     void Start()
     {
-        // Only camp 0 (the player side) turns HP reaching zero into the Death status here. Other
-        // camps have to handle death themselves.
-        if (characterInfo != null && characterInfo.camp == 0)
+        // Only the Player camp turns HP reaching zero into the Death status here. Other camps have
+        // to handle death themselves.
+        if (characterInfo != null && characterInfo.camp == Camp.Player)
         {
             characterInfo.OnDeath.AddListener(OnDeath);
         }

@@ -19,14 +19,14 @@ public class CommonTool
         // Syncs transforms first so overlap queries see positions moved this frame, including
         // swapped-in characters.
         Physics2D.SyncTransforms();
-        // Camp 0 looks for the "Enemy" tag and camp 1 for the "Player" tag. Any other camp
-        // defaults to "Enemy".
+        // The Player camp looks for the "Enemy" tag and the Enemy camp for the "Player" tag. Any
+        // other camp defaults to "Enemy".
         string enemyTag = "Enemy";
-        if (character.CharacterInfo.camp == 0)
+        if (character.CharacterInfo.camp == Character.Camp.Player)
         {
             enemyTag = "Enemy";
         }
-        else if(character.CharacterInfo.camp == 1)
+        else if(character.CharacterInfo.camp == Character.Camp.Enemy)
         {
             enemyTag = "Player";
         }
