@@ -50,31 +50,26 @@ public class BeamDanmakuAO : AbilityObject
 
     private IEnumerator Execute()
     {
-        Vector3[] nowPos = null;
         // The target is searched again before each wave so beams aim at the current closest enemy;
         // if none is found, the wave aims where the last one did.
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
         Vector3 targetPos = target.transform.position;
-        nowPos = LeftPos;
-        ExecuteOnePos(nowPos, targetPos);
+        ExecuteOnePos(LeftPos, targetPos);
         yield return new WaitForSeconds(2f);
 
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
         if (target != null) targetPos = target.transform.position;
-        nowPos = RightPos;
-        ExecuteOnePos(nowPos, targetPos);
+        ExecuteOnePos(RightPos, targetPos);
         yield return new WaitForSeconds(2f);
   
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
         if (target != null) targetPos = target.transform.position;
-        nowPos = FrontPos;
-        ExecuteOnePos(nowPos, targetPos);
+        ExecuteOnePos(FrontPos, targetPos);
         yield return new WaitForSeconds(2f);
 
         target = CommonTool.FindCloestEnemy(ability.Owner, 100);
         if (target != null) targetPos = target.transform.position;
-        nowPos = FrontPos;
-        ExecuteOnePos(nowPos, targetPos);
+        ExecuteOnePos(FrontPos, targetPos);
         yield return new WaitForSeconds(2f);
 
         // The last wait already took 2 seconds, so the object is removed 2 seconds after that.

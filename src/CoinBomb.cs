@@ -37,8 +37,8 @@ public class CoinBomb : AbilityObject
             // to 5. A negative radius only mirrors the random offset.
             float r = Random.Range(-60, 60) / 10;
             Vector2 aimPos = (Vector2)target.transform.position + Random.insideUnitCircle * r;
-            Vector2 nowPos = (Vector2)transform.position;
-            Vector2 displace = (Vector2)aimPos - nowPos;
+            Vector2 nowPos = transform.position;
+            Vector2 displace = aimPos - nowPos;
             // The position is linear from the spawn point, so at arrivalTime the bomb sits on
             // aimPos. If target is null the bomb stays where it spawned.
             this.AttachTimer(arrivalTime, null, (nowTime) =>

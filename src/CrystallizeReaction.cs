@@ -12,9 +12,8 @@ public class CrystallizeReaction : Reaction
         float multiplier = 0.5f;
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        float remainTime = attachingRemain;
 
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
-        return remainTime;
+        return attachingRemain;
     }
 }

@@ -11,7 +11,6 @@ public class ElectroChargedReaction : Reaction
         float multiplier = 1.0f;
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        float remainTime = attachingRemain;
 
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
         if (character.State != CharacterStatus.Death && character.State != CharacterStatus.Stopped && !character.IsInvincible && character.elementEnabled)
@@ -19,6 +18,6 @@ public class ElectroChargedReaction : Reaction
             character.CharacterInfo.TakeDamage(3673.0f);
             Singleton<PopupManager>.Instance.CreateDamagePopup(character.transform, 3673.0f, typeof(ElectroChargedReaction));
         }
-        return remainTime;
+        return attachingRemain;
     }
 }

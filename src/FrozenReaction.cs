@@ -15,13 +15,12 @@ public class FrozenReaction : Reaction
         // The consumed Hydro and Cryo become a Freeze aura; the container returns the character
         // to Normal once the aura has worn off.
         dict[ElementType.Freeze].amount += attached - attachedRemain;
-        float remainTime = attachingRemain;
 
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
         if (character.State != CharacterStatus.Death && character.State != CharacterStatus.Stopped && !character.IsInvincible && character.elementEnabled && character.stateEnabled)
         {
             character.State = CharacterStatus.Frozen;
         }
-        return remainTime;
+        return attachingRemain;
     }
 }

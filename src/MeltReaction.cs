@@ -20,9 +20,8 @@ public class MeltReaction : Reaction
         }
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        float remainTime = attachingRemain;
 
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
-        return remainTime;
+        return attachingRemain;
     }
 }

@@ -12,8 +12,6 @@ public class OverloadedReaction : Reaction
         // Multiplier 1 means one attaching unit removes one attached unit.
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        // The leftover attaching amount is returned to the caller.
-        float remainTime = attachingRemain;
         
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
         // Damage and popup are skipped for dead, stopped, invincible or element-disabled
@@ -23,6 +21,7 @@ public class OverloadedReaction : Reaction
             character.CharacterInfo.TakeDamage(5051.0f);
             Singleton<PopupManager>.Instance.CreateDamagePopup(character.transform, 5051.0f, typeof(OverloadedReaction));
         }
-        return remainTime;
+        // The leftover attaching amount is returned to the caller.
+        return attachingRemain;
     }
 }

@@ -39,7 +39,7 @@ public class RockProjectileAO : AbilityObject
         }
 
         // The direction is fixed once, so the rock does not home in on a moving target.
-        direction = (Vector2)(target.transform.position - transform.position).normalized;
+        direction = (target.transform.position - transform.position).normalized;
 
         // It starts invisible. The trail stays off during the wind-up so no streak is drawn while
         // it reverses.

@@ -12,7 +12,6 @@ public class SuperconductReaction : Reaction
         // Multiplier 1 means one attaching unit removes one attached unit.
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        float remainTime = attachingRemain;
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
         // Amounts are consumed and the sound plays even when this check blocks the damage.
         if(character.State != CharacterStatus.Death && character.State != CharacterStatus.Stopped && !character.IsInvincible && character.elementEnabled)
@@ -20,6 +19,6 @@ public class SuperconductReaction : Reaction
             character.CharacterInfo.TakeDamage(2682.0f);
             Singleton<PopupManager>.Instance.CreateDamagePopup(character.transform, 2682.0f, typeof(SuperconductReaction));
         }
-        return remainTime;
+        return attachingRemain;
     }
 }

@@ -13,7 +13,6 @@ public class SwirlReaction : Reaction
         float multiplier = 0.5f;
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        float remainTime = attachingRemain;
 
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
         // Damage is applied only to a character that can currently take element damage.
@@ -22,6 +21,6 @@ public class SwirlReaction : Reaction
             character.CharacterInfo.TakeDamage(4518.0f);
             Singleton<PopupManager>.Instance.CreateDamagePopup(character.transform, 4518.0f, typeof(SwirlReaction));
         }
-        return remainTime;
+        return attachingRemain;
     }
 }

@@ -21,10 +21,9 @@ public class VaporizeReaction : Reaction
         }
         var (attachedRemain, attachingRemain) = CalRemain(dict[attachedType].amount, attachingAmount, multiplier);
         dict[attachedType].amount = attachedRemain;
-        float remainTime = attachingRemain;
         
         // Vaporize plays only the sound; it applies no damage of its own here.
         Singleton<AudioManager>.Instance.PlaySound(AudioManager.SoundEffects.ReactionHappened);
-        return remainTime;
+        return attachingRemain;
     }
 }

@@ -43,7 +43,7 @@ public class ZhongliShengyiwuAO : AbilityObject
       
         // The direction is recomputed from the new spawn point so the forward flight points at the
         // target.
-        direction = (Vector2)(target.transform.position - transform.position).normalized;
+        direction = (target.transform.position - transform.position).normalized;
         transform.localScale = Vector3.zero;
         trailRenderer.enabled = false;
         //被弹出去

@@ -30,9 +30,8 @@ namespace BHTree
             }
 
 
-            Vector2 desiredV2 = new Vector2();
             // The normalized direction to the target, e.g. an offset of (3,4,0) gives (0.6,0.8).
-            desiredV2 = (c.transform.position - _context.transform.position).normalized;
+            Vector2 desiredV2 = (c.transform.position - _context.transform.position).normalized;
             _context.animator.SetFloat("horizontal", desiredV2.x);
             _context.animator.SetFloat("vertical", desiredV2.y);
             return NodeState.Success;

@@ -14,7 +14,7 @@ namespace BHTree
 
         public override NodeState OnUpdate()
         {
-            GameObject go = GameObject.Instantiate(prefab, _context.transform);
+            GameObject.Instantiate(prefab, _context.transform);
             return NodeState.Success;
         }
 
