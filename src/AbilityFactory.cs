@@ -222,7 +222,7 @@ public static class AbilityFactory
         PlayAudio AcCharge = new PlayAudio(ab.AbilityInfo.acCharge);
         PlayAnim PlayAnim = new PlayAnim(ab.AbilityInfo.animName);
         WaitAnimEvent PlayAnimShoot = new WaitAnimEvent("Shoot");
-        GenerateAbilityObject GenerateShengyiwu = new GenerateAbilityObject();
+        GenerateAbilityObject GenerateAObject = new GenerateAbilityObject();
         // 12 s for the spawned object plus 1 s of margin, so armour lasts 13 s after the Shoot
         // event.
         WaitTime WaitToEnd = new WaitTime(12f + 1f);
@@ -240,7 +240,7 @@ public static class AbilityFactory
         if (ab.AbilityInfo.acCharge != null) sequence.addChild(AcCharge);
         sequence.addChild(PlayAnim);
         sequence.addChild(PlayAnimShoot);
-        sequence.addChild(GenerateShengyiwu);
+        sequence.addChild(GenerateAObject);
         sequence.addChild(WaitToEnd);
         // This runs only if every earlier child completes. If the sequence stops early, the boss
         // stays invincible and untagged.
