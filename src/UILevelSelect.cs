@@ -38,7 +38,7 @@ public class UILevelSelect : MonoBehaviour
         // The implicit bool check on a Unity object also treats a destroyed object as missing.
         if (dataCrossScene && dataCrossScene.playerCharacters.Count >= 1)
         {
-            // Assumes image[0] is the Debug level and image[1] is the Zhongli level.
+            // Assumes image[0] is the Xiangling level and image[1] is the Zhongli level.
             if (dataCrossScene.level == LevelDirector.Level.Zhongli)
             {
                 image[0].color = new Color32(128, 128, 128, 255);
