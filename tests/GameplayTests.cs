@@ -5,14 +5,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, each starting the game as the program does (Host, the build's scenes, the player loop).
+/// Each test starts the game as the program does (Host, the build's scenes, the player loop) and
+/// plays one part of it.
 /// </summary>
 [Collection("Engine")]
-public class JobTests : System.IDisposable
+public class GameplayTests : System.IDisposable
 {
     readonly List<string> log = new List<string>();
 
-    public JobTests()
+    public GameplayTests()
     {
         TestUtil.ResetEngine();
         Engine.LogHandler = log.Add;
