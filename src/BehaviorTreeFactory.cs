@@ -40,8 +40,8 @@ public static class BehaviorTreeFactory
         sand.addChild(new CastAbility(30));
         sand.addChild(new WaitTime(0.6f));
         // Three casts 0.6 s apart, about 1.8 s in total, fit inside the 5.7 s window.
-        Repeat sand3_2 = new Repeat(sand, 3);
-        sand3.addChild(sand3_2);
+        Repeat sandRepeat = new Repeat(sand, 3);
+        sand3.addChild(sandRepeat);
         sand3.addChild(new WaitTime(5.7f));
 
         Parallel generateLongZhua = new Parallel();
